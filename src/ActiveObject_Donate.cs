@@ -1,0 +1,2 @@
+public class ActiveObject_Donate : ActiveObject_Base {
+}

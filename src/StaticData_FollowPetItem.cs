@@ -1,0 +1,5 @@
+[System.Serializable]
+public class StaticData_FollowPetItem
+{
+	public int petId;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class StaticData_TalentMapItem
+{
+	public int talentMapId;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_MonsterLib_Manager : MonoBehaviour {
+	public void Init_UIMonsterLib(){
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_PassiveUpgradePanel : MonoBehaviour {
+	public void Update_PassiveUpgradePanel(){
+	}
+}

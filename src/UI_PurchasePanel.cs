@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_PurchasePanel : MonoBehaviour {
+	public void OnBuyItem(StaticData_ProductItem productData){
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_RentPetManager : MonoBehaviour {
+	public void Init_UIRentPet(){
+	}
+}

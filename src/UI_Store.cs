@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_Store : MonoBehaviour {
+	public void Update_Store(){
+	}
+}

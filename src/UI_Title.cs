@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_Title : MonoBehaviour {
+	public void InitTitlePanel(){
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_WheelLottery : MonoBehaviour {
+	public void Init_WheelLottery(){
+	}
+}
