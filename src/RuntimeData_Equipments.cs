@@ -32,6 +32,7 @@ public class RuntimeData_Equipments
 	/// </summary>
 	public void InitRuntimeData_Equipments ()
 	{
+		equipTypeLockDic.Clear ();
 		equipLevelDic.Clear ();
         equipLockDic.Clear ();
 
@@ -45,8 +46,7 @@ public class RuntimeData_Equipments
 			saveData = tempata as RuntimeData_Equipments_SaveData;
 		}
 
-		// Dictionaries are filled with Add, so Init clears them first; equipTypeLockDic is not
-		// cleared here, so a second call would throw on a duplicate type.
+		// Dictionaries are filled with Add, so Init clears them first.
 		foreach (EnumDefine.ENUM_EquipType type in System.Enum.GetValues (typeof (EnumDefine.ENUM_EquipType)))
 		{
 			bool isLock = true;

@@ -430,6 +430,7 @@ public class UIManager : MonoBehaviour
         wheelLotteryPanel.gameObject.SetActive(false);
         showBossPanel.gameObject.SetActive(false);
         adConfirmPanel.gameObject.SetActive(false);
+        monsterLibPanel.gameObject.SetActive(false);
         passiveUpgradePanel.gameObject.SetActive(false);
         rentPetPanel.gameObject.SetActive(false);
         donatePanel.gameObject.SetActive(false);
@@ -862,9 +863,9 @@ public class UIManager : MonoBehaviour
         }
         for (int i = 0; i < LogCather.instance.logOutput.Count; i++)
         {
-            // Plain log entries keep whatever colour the pooled Image already has. A reused entry
-            // can therefore still carry an error or warning tint.
+            // Plain log entries are white, so a reused entry loses an error or warning tint.
             Image image = GetLogText();
+            image.color = Color.white;
             image.GetComponentInChildren<Text>().text = LogCather.instance.logOutput[i].log +
                 "[" + LogCather.instance.logOutput[i].count + "]\n\n" + LogCather.instance.logOutput[i].stack;
             string[] tmpStr = LogCather.instance.logOutput[i].stack.Split('\n');

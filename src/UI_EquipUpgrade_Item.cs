@@ -127,10 +127,10 @@ public class UI_EquipUpgrade_Item : MonoBehaviour {
 		if(dropPlaceGo != null){
 			dropPlaceGo.gameObject.SetActive(false);
 		}
-		// equipSpawnLevel values are 1-based slot indexes into lootDropPlaceList; a value of 0 or
-		// above the list length throws. The bound check only limits how many entries are read.
+		// equipSpawnLevel values are 1-based slot indexes into lootDropPlaceList; a slot past
+		// the end of the list is skipped.
 		for(int i = 0; i < equipData.equipSpawnLevel.Length;++i){
-			if(i < lootDropPlaceList.Length){
+			if(equipData.equipSpawnLevel[i] - 1 < lootDropPlaceList.Length){
 				lootDropPlaceList[equipData.equipSpawnLevel[i] - 1].gameObject.SetActive(true);
 			}
 		}

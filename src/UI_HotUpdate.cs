@@ -15,6 +15,8 @@ public class UI_HotUpdate : MonoBehaviour {
 	private HotUpdate_AliYun hotUpdate;
 	
 	public bool isTest;
+	// 热更新服务器地址
+	public string serverAddress = "https://update-storage.example/";
 	
 	public string downloadUrl = string.Empty;
 	
@@ -25,9 +27,9 @@ public class UI_HotUpdate : MonoBehaviour {
 		
 		GameObject hotUpdateGO = new GameObject("HotUpdate_AliYun");
 		hotUpdate = hotUpdateGO.AddComponent<HotUpdate_AliYun>();
-		// The address is picked by the isTest field; the isStartInTestMode argument is not used
-		// here.
-		hotUpdate.addressPrefix = "https://update-storage.example/" + (isTest?"Dev/":"Release");
+		// Test mode picks the Dev folder of the server.
+		isTest = isStartInTestMode;
+		hotUpdate.addressPrefix = serverAddress + (isTest?"Dev/":"Release/");
 		currentStepText.text = StaticDataManager.languageLib.GetLanaguage("uiText_hotupdate_loadingVerTxt");
 		loadingGO.SetActive(true);
 		difVerGO.SetActive(false);
