@@ -54,7 +54,15 @@ namespace UnityEngine
 				System.Reflection.MethodBase method = frame.GetMethod();
 				if (method == null || method.DeclaringType == null || method.DeclaringType.Namespace == "System.Reflection" || method.DeclaringType == typeof(Host))
 					break;
-				sb.Append(method.DeclaringType.Name).Append(':').Append(method.Name).Append("()\n");
+				// a coroutine's or lambda's generated class stands for its method in the outer class
+				Type type = method.DeclaringType;
+				string name = method.Name;
+				if (type.Name.StartsWith("<") && type.DeclaringType != null)
+				{
+					name = type.Name.Substring(1, type.Name.IndexOf('>') - 1);
+					type = type.DeclaringType;
+				}
+				sb.Append(type.Name).Append(':').Append(name.Length > 0 ? name : method.Name).Append("()\n");
 			}
 			return sb.ToString().TrimEnd('\n');
 		}

@@ -4,6 +4,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -81,20 +83,41 @@ namespace UnityEngine
 			}
 		}
 
-		// Runs frames until no coroutine or delayed destroy is pending, waiting for transfers.
-		public static int RunUntilIdle(int maxFrames = 20000)
+		// Runs frames until no coroutine, delayed destroy or Start is pending, for a minute at most;
+		// frames are a millisecond apart so that transfers can finish.
+		public static int RunUntilIdle(double maxSeconds = 60)
 		{
+			Stopwatch watch = Stopwatch.StartNew();
 			int count = 0;
-			while (count < maxFrames)
+			while (true)
 			{
 				RunFrame();
 				count++;
-				if (coroutines.Count == 0 && destroyQueue.Count == 0)
+				if (coroutines.Count == 0 && destroyQueue.Count == 0 && !WaitingForStart())
 					break;
-				if (coroutines.Exists(c => c.wait is WWW && !((WWW) c.wait).isDone))
-					Thread.Sleep(1);
+				if (watch.Elapsed.TotalSeconds > maxSeconds)
+					break;
+				Thread.Sleep(1);
 			}
 			return count;
+		}
+
+		// The components of the objects with this name, then those of this type; active ones first.
+		public static List<Component> FindComponents(string nameOrType)
+		{
+			List<Component> all = new List<Component>();
+			foreach (Transform root in roots)
+				CollectAll(root, all);
+			List<Component> found = all.FindAll(c => c.gameObject.name == nameOrType);
+			found.AddRange(all.FindAll(c => c.GetType().Name == nameOrType));
+			return found.OrderByDescending(c => c.gameObject.activeInHierarchy).ToList();
+		}
+
+		private static void CollectAll(Transform t, List<Component> into)
+		{
+			into.AddRange(t.gameObject.components);
+			foreach (Transform child in t.children)
+				CollectAll(child, into);
 		}
 
 		public static string Describe()
@@ -105,22 +128,33 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
+		// An active object is shown with its text or sprite, when it or one under it has any.
 		private static void Describe(Transform t, int depth, StringBuilder sb)
 		{
 			GameObject go = t.gameObject;
 			RectTransform rect = t as RectTransform;
 			if (!go.activeSelf || (rect != null && rect.anchoredPosition.x >= 10000))
 				return;
-			sb.Append(' ', depth * 2).Append(go.name);
+			StringBuilder line = new StringBuilder();
 			UI.Text text = go.GetComponent<UI.Text>();
 			if (text != null)
-				sb.Append(": ").Append(text.text);
+				line.Append(": ").Append(text.text.TrimEnd('\n').Replace("\n", "\n" + new string(' ', depth * 2 + 4)));
 			UI.Image image = go.GetComponent<UI.Image>();
-			if (image != null && image.sprite != null)
-				sb.Append(" [").Append(image.sprite.name).Append(']');
-			sb.AppendLine();
+			if (image != null)
+				line.Append(" [").Append(image.sprite != null ? image.sprite.name : "image").Append(']');
+			StringBuilder below = new StringBuilder();
 			foreach (Transform child in t.children)
-				Describe(child, depth + 1, sb);
+				Describe(child, depth + 1, below);
+			if (line.Length > 0 || below.Length > 0)
+				sb.Append(' ', depth * 2).Append(go.name).Append(line).AppendLine().Append(below);
+		}
+
+		private static bool WaitingForStart()
+		{
+			List<Component> behaviours = new List<Component>();
+			foreach (Transform root in roots.ToArray())
+				CollectActive(root, behaviours);
+			return behaviours.Exists(c => !started.Contains(c));
 		}
 
 		private static void CollectActive(Transform t, List<Component> into)
