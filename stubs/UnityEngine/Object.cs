@@ -273,11 +273,7 @@ namespace UnityEngine
 		private Transform parentTransform;
 		public Vector3 localScale = Vector3.one;
 
-		public Transform parent
-		{
-			get { return parentTransform; }
-			set { SetParent(value); }
-		}
+		public Transform parent { get { return parentTransform; } }
 
 		public void SetParent(Transform newParent)
 		{
