@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal object wait;
+		private object wait;
 		internal bool done;
 		private int waitFrame;
 		private float waitUntil;
