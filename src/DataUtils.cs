@@ -10,6 +10,7 @@ public class DataUtils
 
 	public static void SaveStringToPath(string text, string path)
 	{
+		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
 		File.WriteAllText(path, text);
 	}
 

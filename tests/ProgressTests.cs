@@ -227,7 +227,6 @@ public class ProgressTests
 		TimeManager.ResetIsNewGift();
 		Assert.Contains("Cant get server time : url is null", TestGame.Logs);
 
-		Directory.CreateDirectory(Config.RuntimeData_PersistentPath);
 		TimeManager.timeURL = TestGame.Server.Address + ContentServer.TimePath;
 		TimeManager.ResetIsNewGift();
 		TestGame.Run();
