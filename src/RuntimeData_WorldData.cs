@@ -40,9 +40,6 @@ public class RuntimeData_WorldData
 
 		string jsonData = JsonUtility.ToJson (saveData);
 
-		if (!Directory.Exists (Config.RuntimeData_PersistentPath))
-			Directory.CreateDirectory(Config.RuntimeData_PersistentPath);
-
 		DataUtils.SaveStringToPath(jsonData, Config.RuntimeData_PersistentPath + "worldData.bytes");
 	}
 }
