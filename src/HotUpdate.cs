@@ -101,13 +101,13 @@ public class HotUpdate : MonoBehaviour {
             Debug.Log("Level ver : " + localLevelVer + " :: " + serverLevelVer);
 
             isLoadExcelData = false;
-            if (serverExcelDataPre1 > localExcelDataPre1 || serverExcelDataPre2 > localExcelDataPre2 || serverExcelDataCode > localExcelDataCode)
+            if (serverExcelDataPre1 > localExcelDataPre1 || (serverExcelDataPre1 == localExcelDataPre1 && (serverExcelDataPre2 > localExcelDataPre2 || (serverExcelDataPre2 == localExcelDataPre2 && serverExcelDataCode > localExcelDataCode))))
             {
                 isLoadExcelData = true;
             }
 
             isLoadLevelData = false;
-            if (serverLevelDataPre1 > localLevelDataPre1 || serverLevelDataPre2 > localLevelDataPre2 || serverLevelDataCode > localLevelDataCode)
+            if (serverLevelDataPre1 > localLevelDataPre1 || (serverLevelDataPre1 == localLevelDataPre1 && (serverLevelDataPre2 > localLevelDataPre2 || (serverLevelDataPre2 == localLevelDataPre2 && serverLevelDataCode > localLevelDataCode))))
             {
                 isLoadLevelData = true;
             }

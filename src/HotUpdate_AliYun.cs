@@ -84,7 +84,7 @@ public class HotUpdate_AliYun : MonoBehaviour
 			int serverApkVerP = Fun.GetInt(serverApk[2]);
 
 			bool isDifferAPK = false;
-			if (serverApkVerV > localApkVerV || serverApkVerM > localApkVerM || serverApkVerP > localApkVerP)
+			if (serverApkVerV > localApkVerV || (serverApkVerV == localApkVerV && (serverApkVerM > localApkVerM || (serverApkVerM == localApkVerM && serverApkVerP > localApkVerP))))
 			{
 				isDifferAPK = true;
 			}
@@ -124,13 +124,13 @@ public class HotUpdate_AliYun : MonoBehaviour
 				Debug.Log("Level ver : " + localLevelVer + " :: " + serverLevelVer);
 				
 				isLoadExcelData = false;
-                if (localExcelDataPre1 < serverExcelDataPre1 || localExcelDataPre2 < serverExcelDataPre2 || localExcelDataCode < serverExcelDataCode)
+                if (localExcelDataPre1 < serverExcelDataPre1 || (localExcelDataPre1 == serverExcelDataPre1 && (localExcelDataPre2 < serverExcelDataPre2 || (localExcelDataPre2 == serverExcelDataPre2 && localExcelDataCode < serverExcelDataCode))))
 				{
 					isLoadExcelData = true;
 				}
 
 				isLoadLevelData = false;
-                if (localLevelDataPre1 < serverLevelDataPre1 || localLevelDataPre2 < serverLevelDataPre2 || localLevelDataCode < serverLevelDataCode)
+                if (localLevelDataPre1 < serverLevelDataPre1 || (localLevelDataPre1 == serverLevelDataPre1 && (localLevelDataPre2 < serverLevelDataPre2 || (localLevelDataPre2 == serverLevelDataPre2 && localLevelDataCode < serverLevelDataCode))))
 				{
 					isLoadLevelData = true;
 				}
@@ -211,13 +211,13 @@ public class HotUpdate_AliYun : MonoBehaviour
             int serverLevelDataCode = Fun.GetInt(serverLevelVerArray[2]);
 
             isLoadExcelData = false;
-			if (localExcelDataPre1 < serverExcelDataPre1 || localExcelDataPre2 < serverExcelDataPre2 || localExcelDataCode < serverExcelDataCode)
+			if (localExcelDataPre1 < serverExcelDataPre1 || (localExcelDataPre1 == serverExcelDataPre1 && (localExcelDataPre2 < serverExcelDataPre2 || (localExcelDataPre2 == serverExcelDataPre2 && localExcelDataCode < serverExcelDataCode))))
             {
                 isLoadExcelData = true;
             }
 
             isLoadLevelData = false;
-			if (localLevelDataPre1 < serverLevelDataPre1 || localLevelDataPre2 < serverLevelDataPre2 || localLevelDataCode < serverLevelDataCode)
+			if (localLevelDataPre1 < serverLevelDataPre1 || (localLevelDataPre1 == serverLevelDataPre1 && (localLevelDataPre2 < serverLevelDataPre2 || (localLevelDataPre2 == serverLevelDataPre2 && localLevelDataCode < serverLevelDataCode))))
             {
                 isLoadLevelData = true;
             }

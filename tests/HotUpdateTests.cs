@@ -73,6 +73,12 @@ public class HotUpdateTests
 		Assert.Equal("01_000_00001", Read(folder + "/levelDataVER.bytes"));
 		Assert.True(File.Exists(folder + "/ExcelData/equipmentLib.json"));
 		Assert.Null(TimeManager.timeURL);
+
+		// Data newer by its first part is kept, though the copy's later part is larger.
+		File.WriteAllText(folder + "/excelDataVER.bytes", "02_000_00000");
+		TestGame.Build(folder, "http://127.0.0.1:" + TestGame.FreePort());
+		TestGame.Run();
+		Assert.Equal("02_000_00000", Read(folder + "/excelDataVER.bytes"));
 	}
 
 	[Fact]
