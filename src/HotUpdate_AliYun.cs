@@ -13,7 +13,7 @@ public class HotUpdate_AliYun : MonoBehaviour
 
 	public bool isNeedUpdate = true;
 	
-	public string addressPrefix = "http://hotupdate-storage.example/";
+	public string addressPrefix = "https://hotupdate-storage.example/";
 	Dictionary<int, string> downloadUrlDic = new Dictionary<int, string>();
 
 	public string verPath;
