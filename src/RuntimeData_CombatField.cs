@@ -54,6 +54,7 @@ public class RuntimeData_CombatField
 		curScenePrefixIdx = 0;
 		curLevel = 0;
 		curAttrPassiveCount = 0;
+		curFoodLootCount = 0;
 		mainPlayerGetSoul = 0;
 		isRevived = false;
 		followPetId = 0;

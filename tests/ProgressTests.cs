@@ -150,7 +150,9 @@ public class ProgressTests
 		TestGame.Title();
 		RuntimeData_CombatField run = RuntimeDataManager.combatFieldData;
 		run.OnPlayerKillRole(1);
+		run.curFoodLootCount = 3;
 		run.ResetRuntimeData_CombatField();
+		Assert.Equal(0, run.curFoodLootCount);
 		Assert.Equal(4, run.themeList.Count);
 		Assert.Empty(run.kdData);
 		Assert.Equal(new[] { 1091001, 1092001, 1093001 }, run.okWeaponList.ConvertAll(i => i.itemId));
