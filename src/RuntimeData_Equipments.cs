@@ -129,9 +129,9 @@ public class RuntimeData_Equipments
 	//做裝備等級提升
 	public void Equip_LevelUp (int equipId)
 	{
-		// Unknown ids are ignored; the level is raised and saved before listeners are told, so
-		// they read the new value.
-		if (equipLevelDic.ContainsKey (equipId))
+		// Unknown ids and levels at the cap are ignored; the level is raised and saved before
+		// listeners are told, so they read the new value.
+		if (equipLevelDic.ContainsKey (equipId) && equipLevelDic[equipId] < Config.EQUIPMENT_UPGRADELEVEL_CAP)
 		{
             equipLevelDic[equipId] += 1;
             SaveData ();

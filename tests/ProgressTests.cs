@@ -49,6 +49,8 @@ public class ProgressTests
 		RuntimeData_Equipments equip = RuntimeDataManager.equipData;
 		equip.InitRuntimeData_Equipments();
 		Assert.Equal(Config.EQUIPMENT_UPGRADELEVEL_CAP, equip.GetEquipLevel(3001));
+		equip.Equip_LevelUp(3001);
+		Assert.Equal(Config.EQUIPMENT_UPGRADELEVEL_CAP, equip.GetEquipLevel(3001));
 		Assert.Equal(4, equip.GetEquipLevel(3002));
 		Assert.False(equip.equipLevelDic.ContainsKey(7777));
 		// a stored 1 on an initial unlock is overridden; only a stored 1 locks
