@@ -227,10 +227,11 @@ public class UI_EquipUpgrade_Item : MonoBehaviour {
 			cdAddText.color = addValue > 0?Color.green:Color.red;
 		}
 		// Armor has no skill. For the other types skillDataList is indexed by level and may hold
-		// null, which shows "NONE".
+		// null, which shows "NONE" and no icon.
 		skillGo.SetActive(equipData.equipType != EnumDefine.ENUM_EquipType.E_Armor);
 		if(equipData.equipType != EnumDefine.ENUM_EquipType.E_Armor){
 			StaticData_SkillItem skillItem = equipData.skillDataList[curLevel];
+			skillIcon.gameObject.SetActive(skillItem != null);
 			if(skillItem != null){
 				skillNameText.text = skillItem.skillName;
 				skillDesText.text = skillItem.skillDes;
